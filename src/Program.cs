@@ -16,9 +16,9 @@ namespace TweenLog2CSV {
                     System.IO.File.WriteAllLines(args[i] + ".csv", csv, System.Text.Encoding.Default);
                 }
                 catch(Exception e) {
-                    // Each failure overwrites error.log, so only the last file's error remains,
+                    // Each failure is added to error.log, so every failed file's error remains,
                     // and later files still get processed.
-                    System.IO.File.WriteAllText("error.log", e.Message);
+                    System.IO.File.AppendAllText("error.log", e.Message + Environment.NewLine);
                 }
             }
         }

@@ -14,12 +14,13 @@ namespace TweenLog2CSV.Tests {
             File.WriteAllText("bad.log", "bob\thi" + Date + "x\tno\ty\tz\n");
             File.WriteAllText("b.log", "cy\tone" + Date + "x\t2\ty\tz\ndi\ttwo" + Date + "x\t3\ty\tz\n");
 
-            typeof(CSVConverter).Assembly.EntryPoint.Invoke(null, new object[] { new[] { "a.log", "bad.log", "b.log" } });
+            typeof(CSVConverter).Assembly.EntryPoint.Invoke(null, new object[] { new[] { "a.log", "bad.log", "nope.log", "b.log" } });
 
             Assert.Equal(new[] { "ann,\"hi, all\",10-01-02 03:04:05,x,1,y,z" }, File.ReadAllLines("a.log.csv"));
             Assert.Equal(new[] { "cy,one,10-01-02 03:04:05,x,2,y,z", "di,two,10-01-02 03:04:05,x,3,y,z" }, File.ReadAllLines("b.log.csv"));
             Assert.False(File.Exists("bad.log.csv"));
             Assert.Contains("bob,hi,10-01-02 03:04:05,x,no,y,z", File.ReadAllText("error.log"));
+            Assert.Contains("nope.log", File.ReadAllText("error.log"));
         }
 
         [Theory]
