@@ -21,10 +21,10 @@ namespace TweenLog2CSV {
                 if(m.Success) {
                     // Tabs between the first tab and the timestamp become spaces, so the first two
                     // columns stay fixed and the date lands at index 2.
-                    var indt = current.IndexOf('\t') + 1;
-                    var m1 = current.Substring(0, indt);
-                    var m2 = current.Substring(indt, m.Index - indt);
-                    current = m1 + m2.Replace('\t', ' ') + current.Substring(m.Index);
+                    var textStart = current.IndexOf('\t') + 1;
+                    var name = current.Substring(0, textStart);
+                    var text = current.Substring(textStart, m.Index - textStart);
+                    current = name + text.Replace('\t', ' ') + current.Substring(m.Index);
                 }
 
                 var s = current.Split('\t');
